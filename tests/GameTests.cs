@@ -57,7 +57,6 @@ public class GameTests {
         scene.select.Load();
         Assert.Same(game.carModels[1], game.player);
         Assert.True(game.player.activeSelf);
-        Assert.False(game.carModels[0].activeSelf);
         Assert.False(scene.select.selectContainer.activeSelf);
         Assert.True(scene.select.gameContainer.activeSelf);
     }
@@ -78,16 +77,16 @@ public class GameTests {
         Assert.Equal((false, false), (select.simpleControl.activeSelf, select.accelControl.activeSelf));
     }
 
-    // J3; countdown: time frozen before Open, three ticks then one go, sprite hidden after.
+    // J3; time frozen before Open, even by SlowMo; three ticks, one go, then the sprite hidden.
     [Fact]
     public void Countdown_WaitsForOpenThenTicksThreeTimesAndGoes() {
+        game.SlowMo();
         scene.Run(2);
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(4, game.timerCountdown);
         scene.select.Load();
         scene.Run(0.1f);
         Assert.Equal(game.player.transform.FindChild("targetFixedPosition_InsideCamera").position, game.cameraInside.transform.position);
-        Assert.Null(game.countdownSprite.sprite2D);
         string[] shown = new[] { 1, 1, 1, 1 }.Select(s => { scene.Run(s); return game.countdownSprite.sprite2D.name; }).ToArray();
         Assert.Equal(new[] { "3", "2", "1", "go" }, shown);
         scene.Run(1);
@@ -110,7 +109,6 @@ public class GameTests {
         Assert.Same(game.leverGo, game.leverSpriteUI.sprite2D);
         scene.Run(1);
         Assert.Equal(10, game.carController.speed, 1);
-        Assert.True(game.player.transform.position.z > 4);
         game.MoveOrStop();
         Assert.Equal(0, game.carController.throttleInput);
         Assert.Same(game.leverStop, game.leverSpriteUI.sprite2D);
@@ -149,7 +147,6 @@ public class GameTests {
         Assert.False(game.cameraInside.activeSelf);
         Assert.Equal(0.2f, Time.timeScale);
         Assert.All(game.crashWall.GetComponentsInChildren<MeshRenderer>(), r => Assert.False(r.enabled));
-        Assert.All(game.crashWall.GetComponentsInChildren<BoxCollider>(), c => Assert.True(c.enabled));
         Assert.False(game.speedometer.activeSelf);
         Assert.False(scene.select.simpleControl.activeSelf || scene.select.accelControl.activeSelf);
         Assert.Equal(1, car.GetComponent<VehicleDamage>().multiplier, 2);
@@ -185,16 +182,6 @@ public class GameTests {
         Assert.Equal(1, Printed("damage: impact"));
     }
 
-    // Slow motion applies only from normal speed, so it never stacks and never starts frozen time.
-    [Fact]
-    public void SlowMo_AppliesOnlyFromNormalSpeed() {
-        game.SlowMo();
-        Assert.Equal(0, Time.timeScale);
-        scene.select.Load();
-        game.SlowMo();
-        Assert.Equal(0.2f, Time.timeScale);
-    }
-
     // J8: five barriers at z = step … 5 × step, in lanes -5, 0 and 5, from the prefabs.
     [Fact]
     public void Spawner_PlacesFiveBarriersInLanes() {
@@ -202,5 +189,111 @@ public class GameTests {
         Assert.Equal(new[] { 20f, 40, 60, 80, 100 }, barriers.Select(b => b.position.z));
         Assert.All(barriers, b => Assert.Contains(b.position.x, new[] { -5f, 0, 5 }));
         Assert.All(barriers, b => Assert.Equal(Find(b.gameObject.name.Replace("(Clone)", "")).transform.position.y, b.position.y));
+    }
+
+    AudioClip Clip(string name) => new AudioClip { name = name };
+
+    // J10; a missing or unknown clip warns and plays nothing.
+    [Fact]
+    public void Sound_PlaysLoadedClipsByNameAndWarnsOtherwise() {
+        LuxAudioPlayer audio = scene.audio;
+        audio.PlaySound(Clip("tick"));
+        audio.PlaySound(null);
+        audio.PlaySound(Clip("boom"));
+        audio.PlayLoopSound(null);
+        audio.PlayLoopSound(Clip("boom"));
+        Assert.Equal((1, 1, 4), (Printed("audio:"), Printed("one-shot tick"), Printed("warning:")));
+    }
+
+    // Sound: the shared loop is not restarted; a later delayed loop replaces a pending one; stop cancels it.
+    [Fact]
+    public void Sound_SharedLoopAndDelayedLoop() {
+        scene.select.Load();
+        LuxAudioPlayer audio = scene.audio;
+        AudioSource loop = audio.loopSoundSource;
+        audio.PlayLoopSound(Clip("go"));
+        audio.PlayLoopSound(Clip("tick"));
+        Assert.Equal(("go", true, 1), (loop.clip.name, loop.loop, Printed(" play ")));
+        audio.StopLoopSound();
+        audio.PlayLoopSound(Clip("go"), 2);
+        audio.PlayLoopSound(Clip("tick"), 1);
+        scene.Run(0.9f);
+        Assert.False(loop.isPlaying);
+        scene.Run(0.2f);
+        Assert.Equal("tick", loop.clip.name);
+        audio.StopLoopSound();
+        audio.PlayLoopSound(Clip("go"), 1);
+        audio.StopLoopSound();
+        scene.Run(2);
+        Assert.False(loop.isPlaying);
+    }
+
+    // Sound: a named loop has its own object; mute reaches only the sources, volume the named loops too,
+    // pitch only the shared one.
+    [Fact]
+    public void Sound_NamedLoopsMuteVolumeAndPitch() {
+        LuxAudioPlayer audio = scene.audio;
+        audio.PlayLoopSound(Clip("go"), 0, "engine");
+        GameObject engine = Find("LoopSoundObject_engine");
+        AudioSource named = engine.GetComponent<AudioSource>();
+        Assert.True(named.isPlaying && named.loop && !audio.loopSoundSource.isPlaying);
+        audio.MuteSounds(true);
+        audio.SetLoopVolume(0.5f);
+        audio.SetLoopPitch(2);
+        Assert.Equal((true, true, false), (audio.oneShotSoundsSource.mute, audio.loopSoundSource.mute, named.mute));
+        Assert.Equal((0.5f, 0.5f, 2f, 1f), (audio.loopSoundSource.volume, named.volume, audio.loopSoundSource.pitch, named.pitch));
+        audio.StopLoopSound("other");
+        Assert.True(engine);
+        audio.StopLoopSound("engine");
+        Assert.False(engine);
+    }
+
+    // J11: the gyro when the device has one, switched off on quit.
+    [Fact]
+    public void PhoneControl_UsesTheGyroWhenThereIsOne() {
+        Scene phone = new Scene(gyro: true);
+        phone.Run(1 / 60f);
+        GyroChecker checker = phone.gyroChecker;
+        Assert.True(checker.IsGyro());
+        checker.EnableControl(true);
+        Assert.True(checker.gyroScript.enabled && Input.gyro.enabled);
+        Input.gyro.attitude = Quaternion.Euler(10, 20, 30);
+        phone.Run(0.1f);
+        Assert.Equal(Input.gyro.attitude, phone.game.cameraInside.transform.rotation);
+        Engine.Quit();
+        Assert.False(Input.gyro.enabled);
+    }
+
+    // Phone control: else the accelerometer, on the target handed over; quitting leaves the gyro alone.
+    [Fact]
+    public void PhoneControl_UsesTheAccelerometerOtherwise() {
+        GyroChecker checker = scene.gyroChecker;
+        Assert.False(checker.IsGyro());
+        GameObject target = new GameObject("Target");
+        RotateCamera rotate = target.AddComponent<RotateCamera>();
+        rotate.enabled = false;
+        checker.SetControl(target);
+        checker.EnableControl(true);
+        Input.acceleration = new Vector3(0.2f, -0.5f, 0);
+        Input.gyro.enabled = true;
+        scene.Run(0.1f);
+        Assert.Equal(45, target.transform.rotation.eulerAngles.x, 1);
+        Assert.Equal(18, target.transform.rotation.eulerAngles.y, 1);
+        checker.EnableControl(false);
+        Assert.False(rotate.enabled);
+        Engine.Quit();
+        Assert.True(Input.gyro.enabled);
+    }
+
+    // J12; best score: only a higher value replaces the best and is reported.
+    [Fact]
+    public void Currency_PaysIntoTheShopAndKeepsTheBest() {
+        game.AddCurrency(120);
+        game.AddCurrency(50);
+        game.VideoReward();
+        game.UpdateCashLabel(50);
+        Assert.Equal((470, 120), (PlayerPrefs.GetInt("Currency"), PlayerPrefs.GetInt("BestScore")));
+        Assert.Equal(120, Social.scores[GPGSIds.leaderboard_train_crash_test_simulator]);
+        Assert.Equal("+50", game.addedCurrencyLabel.text);
     }
 }

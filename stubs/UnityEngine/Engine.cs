@@ -18,7 +18,6 @@ namespace UnityEngine {
             touching.Clear();
             fixedTimeLeft = 0;
             Time.timeScale = 1;
-            Time.deltaTime = 0;
             Input.gyro = new Gyroscope();
             Input.acceleration = default;
             SystemInfo.supportsGyroscope = false;
@@ -89,14 +88,16 @@ namespace UnityEngine {
                         touching.Remove((a, b));
                     }
                     else if (touching.Add((a, b))) {
-                        foreach (MonoBehaviour behaviour in a.gameObject.components.OfType<MonoBehaviour>().ToList()) {
-                            Send(behaviour, "OnCollisionEnter", new Collision(b));
-                        }
-                        foreach (MonoBehaviour behaviour in b.gameObject.components.OfType<MonoBehaviour>().ToList()) {
-                            Send(behaviour, "OnCollisionEnter", new Collision(a));
-                        }
+                        Touch(a, b);
+                        Touch(b, a);
                     }
                 }
+            }
+        }
+
+        static void Touch(Collider collider, Collider other) {
+            foreach (MonoBehaviour behaviour in collider.gameObject.components.OfType<MonoBehaviour>().ToList()) {
+                Send(behaviour, "OnCollisionEnter", new Collision { gameObject = other.gameObject });
             }
         }
     }
@@ -139,17 +140,11 @@ namespace UnityEngine {
     }
 
     public class Collision {
-        public Collider collider;
-        public GameObject gameObject => collider.gameObject;
-
-        internal Collision(Collider collider) {
-            this.collider = collider;
-        }
+        public GameObject gameObject;
     }
 
     public struct RaycastHit {
         public Collider collider;
-        public float distance;
     }
 
     public static class Physics {
@@ -157,9 +152,8 @@ namespace UnityEngine {
             Vector3 unit = direction.normalized;
             List<RaycastHit> hits = new List<RaycastHit>();
             foreach (Collider collider in Engine.Colliders()) {
-                float? distance = collider.Hit(origin, unit);
-                if (distance <= maxDistance) {
-                    hits.Add(new RaycastHit { collider = collider, distance = distance.Value });
+                if (collider.Hit(origin, unit) <= maxDistance) {
+                    hits.Add(new RaycastHit { collider = collider });
                 }
             }
             return hits.ToArray();

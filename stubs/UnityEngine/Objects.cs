@@ -116,14 +116,6 @@ namespace UnityEngine {
         public T GetComponent<T>() where T : Component {
             return gameObject.GetComponent<T>();
         }
-
-        public T GetComponentInChildren<T>() where T : Component {
-            return gameObject.GetComponentInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>() where T : Component {
-            return gameObject.GetComponentsInChildren<T>();
-        }
     }
 
     public class Behaviour : Component {
@@ -171,13 +163,11 @@ namespace UnityEngine {
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute {
         public HeaderAttribute(string header) {
         }
     }
 
-    [AttributeUsage(AttributeTargets.Class)]
     public class RequireComponent : Attribute {
         public RequireComponent(Type type) {
         }
