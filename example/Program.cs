@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using EVP;
 using UnityEngine;
 
@@ -50,7 +51,7 @@ void Tap(string[] words) {
         Console.WriteLine($"{words[0]}: {name[0]} has no public method {name[1]}");
         return;
     }
-    method.Invoke(target, method.GetParameters().Select((p, i) => i + 1 < words.Length ? Argument(words[i + 1], p.ParameterType) : p.DefaultValue).ToArray());
+    method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Select((p, i) => i + 1 < words.Length ? Argument(words[i + 1], p.ParameterType) : p.DefaultValue).ToArray(), null);
 }
 
 object Argument(string word, Type type) {

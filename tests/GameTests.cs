@@ -139,9 +139,9 @@ public class GameTests {
         Assert.Equal(-20, Angle(scene.wheel.transform.rotation.eulerAngles.z), 1);
     }
 
-    // J7; J9: the sign over the road is hidden while it stands between car and camera.
+    // J7; J9: the sign over the road is hidden while it stands between the car and the camera.
     [Fact]
-    public void Crash_SwitchesToOutsideCameraInSlowMotionUntilTimeToEnd() {
+    public void Crash_GoesOutsideInSlowMotionAndHidesWhatBlocksTheView() {
         VehicleController car = Drive();
         RunUntil(() => game.cameraOutside.activeSelf);
         Assert.False(game.cameraInside.activeSelf);
