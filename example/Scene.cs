@@ -3,10 +3,8 @@ using System.Linq;
 using EVP;
 using UnityEngine;
 
-/// <summary>
-/// The game's scene, built in code as the scene file would hold it: the game object with its
-/// managers, two cameras, three cars, the crash wall, the barriers and the two screens.
-/// </summary>
+// The game's scene, built in code as the scene file would hold it: the game object with its
+// managers, two cameras, three cars, the crash wall, the barriers and the two screens.
 public class Scene {
     public LuxGame game;
     public LuxSelect select;
@@ -106,9 +104,7 @@ public class Scene {
         game.addedCurrencyLabel = Make("CashLabel", game.damage).AddComponent<UILabel>();
     }
 
-    /// <summary>
-    /// Runs the engine for that many seconds at 60 frames a second.
-    /// </summary>
+    // Runs the engine for that many seconds at 60 frames a second.
     public void Run(float time) {
         for (int frame = (int)MathF.Round(time * 60); frame > 0; frame--) {
             Engine.Step(1 / 60f);

@@ -30,18 +30,18 @@ public class Rudder3D : MonoBehaviour
             // Only exact "x" or "y" select those axes; any other value, including empty, turns z.
             if (axisName == "x")
             {
-                target = Quaternion.Euler(GS.carController.wheelData[0].steerAngle * factorRotate, rudder.transform.localRotation.y, rudder.transform.localRotation.z);
+                target = Quaternion.Euler(GS.carController.wheelData[0].steerAngle * factorRotate, rudder.transform.localEulerAngles.y, rudder.transform.localEulerAngles.z);
             }
             else if (axisName == "y")
             {
-                target = Quaternion.Euler(rudder.transform.localRotation.x, GS.carController.wheelData[0].steerAngle * factorRotate, rudder.transform.localRotation.z);
+                target = Quaternion.Euler(rudder.transform.localEulerAngles.x, GS.carController.wheelData[0].steerAngle * factorRotate, rudder.transform.localEulerAngles.z);
             }
             else
             {
-                target = Quaternion.Euler(rudder.transform.localRotation.x, rudder.transform.localRotation.y, GS.carController.wheelData[0].steerAngle * factorRotate);
+                target = Quaternion.Euler(rudder.transform.localEulerAngles.x, rudder.transform.localEulerAngles.y, GS.carController.wheelData[0].steerAngle * factorRotate);
             }
             // Eases toward the target each frame; larger smooth values reach it sooner.
-            rudder.transform.localRotation = Quaternion.Slerp(transform.localRotation, target, Time.deltaTime * smooth);
+            rudder.transform.localRotation = Quaternion.Slerp(rudder.transform.localRotation, target, Time.deltaTime * smooth);
         }
     }
 }

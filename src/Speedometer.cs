@@ -18,8 +18,8 @@ public class Speedometer : MonoBehaviour
 
     void Start()
     {
-        // Float ratio because fullAngle is float; maxSpeed 200 over fullAngle 250 gives 0.8.
-        oneDegree = maxSpeed / fullAngle;
+        // Float ratio because fullAngle is float; fullAngle 250 over maxSpeed 200 gives 1.25.
+        oneDegree = fullAngle / maxSpeed;
     }
 
     public void UpdateSpeedometer(float value)

@@ -119,24 +119,28 @@ public class GameTests {
     public void Speedometer_NeedleFollowsSpeed() {
         VehicleController car = Drive();
         scene.Run(1.5f);
-        Assert.Equal(125 - 0.8f * 3.6f * car.speed, Angle(scene.needle.localRotation.eulerAngles.z), 2);
+        Assert.Equal(125 - 1.25f * 3.6f * car.speed, Angle(scene.needle.localRotation.eulerAngles.z), 2);
         Speedometer.Instance.UpdateSpeedometer(-10);
-        Assert.Equal(125 - 0.8f * 3.6f * 10, Angle(scene.needle.localRotation.eulerAngles.z), 2);
+        Assert.Equal(125 - 1.25f * 3.6f * 10, Angle(scene.needle.localRotation.eulerAngles.z), 2);
     }
 
-    // J6: the UI wheel turns twice the steer angle, mirrored; the 3D wheel on the chosen axis.
+    // J6: the UI wheel turns twice the steer angle, mirrored; the 3D wheel on the chosen axis, keeping
+    // the others; both ease from the turned object's own rotation.
     [Fact]
     public void SteeringWheels_FollowTheFrontWheel() {
         VehicleController car = Drive();
         Rudder3D wheel3D = game.player.GetComponentInChildren<Rudder3D>();
+        Transform model = (wheel3D.rudder = new GameObject("Model")).transform;
+        UI2DSprite sprite = scene.wheel.GetComponent<Rudder>().rudder = new GameObject("Sprite").AddComponent<UI2DSprite>();
         car.wheelData[0].steerAngle = 10;
         foreach (string axis in new[] { "x", "y", "z" }) {
             wheel3D.axisName = axis;
             scene.Run(2);
-            Vector3 angles = wheel3D.transform.localRotation.eulerAngles;
+            Vector3 angles = model.localEulerAngles;
             Assert.Equal(10, axis == "x" ? angles.x : axis == "y" ? angles.y : angles.z, 0);
         }
-        Assert.Equal(-20, Angle(scene.wheel.transform.rotation.eulerAngles.z), 1);
+        Assert.Equal(10, model.localEulerAngles.x, 0);
+        Assert.Equal(-20, Angle(sprite.transform.rotation.eulerAngles.z), 1);
     }
 
     // J7; J9: the sign over the road is hidden while it stands between the car and the camera.

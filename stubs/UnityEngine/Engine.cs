@@ -149,14 +149,7 @@ namespace UnityEngine {
 
     public static class Physics {
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) {
-            Vector3 unit = direction.normalized;
-            List<RaycastHit> hits = new List<RaycastHit>();
-            foreach (Collider collider in Engine.Colliders()) {
-                if (collider.Hit(origin, unit) <= maxDistance) {
-                    hits.Add(new RaycastHit { collider = collider });
-                }
-            }
-            return hits.ToArray();
+            return Engine.Colliders().Where(c => c.Hit(origin, direction.normalized) <= maxDistance).Select(c => new RaycastHit { collider = c }).ToArray();
         }
     }
 }

@@ -132,6 +132,7 @@ namespace UnityEngine {
         internal List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
+        public Vector3 localEulerAngles => localRotation.eulerAngles;
 
         public Transform parent {
             get => parentTransform;
