@@ -149,7 +149,8 @@ namespace UnityEngine {
 
     public static class Physics {
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) {
-            return Engine.Colliders().Where(c => c.Hit(origin, direction.normalized) <= maxDistance).Select(c => new RaycastHit { collider = c }).ToArray();
+            Vector3 unit = direction.normalized;
+            return Engine.Colliders().Where(c => c.Hit(origin, unit) <= maxDistance).Select(c => new RaycastHit { collider = c }).ToArray();
         }
     }
 }
