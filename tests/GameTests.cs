@@ -41,7 +41,7 @@ public class GameTests {
         }
     }
 
-    // J1; select: wrap-around both ways, only the current preview shown, Load opens that car.
+    // Select: wrap-around both ways, only the current preview shown, Load opens that car.
     [Fact]
     public void Select_CyclesPreviewsWithWrapAroundAndLoadsThePreviewedCar() {
         int[] Shown() => Enumerable.Range(0, 3).Where(i => scene.select.items[i].activeSelf).ToArray();
@@ -61,7 +61,6 @@ public class GameTests {
         Assert.True(scene.select.gameContainer.activeSelf);
     }
 
-    // J2
     [Fact]
     public void ControlsChooser_OpensClosesAndPicksOneScheme() {
         LuxSelect select = scene.select;
@@ -77,7 +76,7 @@ public class GameTests {
         Assert.Equal((false, false), (select.simpleControl.activeSelf, select.accelControl.activeSelf));
     }
 
-    // J3; time frozen before Open, even by SlowMo; three ticks, one go, then the sprite hidden.
+    // Time frozen before Open, even by SlowMo; three ticks, one go, then the sprite hidden.
     [Fact]
     public void Countdown_WaitsForOpenThenTicksThreeTimesAndGoes() {
         game.SlowMo();
@@ -95,7 +94,7 @@ public class GameTests {
         Assert.Equal(1, Printed("one-shot go"));
     }
 
-    // J4; lever: locked until the countdown ends, then toggles throttle and sprite.
+    // Lever: locked until the countdown ends, then toggles throttle and sprite.
     [Fact]
     public void Lever_LockedDuringCountdownThenTogglesThrottle() {
         scene.select.Load();
@@ -114,7 +113,7 @@ public class GameTests {
         Assert.Same(game.leverStop, game.leverSpriteUI.sprite2D);
     }
 
-    // J5; the needle swings the same way for negative speeds.
+    // The needle swings the same way for negative speeds.
     [Fact]
     public void Speedometer_NeedleFollowsSpeed() {
         VehicleController car = Drive();
@@ -124,7 +123,7 @@ public class GameTests {
         Assert.Equal(125 - 1.25f * 3.6f * 10, Angle(scene.needle.localRotation.eulerAngles.z), 2);
     }
 
-    // J6: the UI wheel turns twice the steer angle, mirrored; the 3D wheel on the chosen axis, keeping
+    // The UI wheel turns twice the steer angle, mirrored; the 3D wheel on the chosen axis, keeping
     // the others; both ease from the turned object's own rotation.
     [Fact]
     public void SteeringWheels_FollowTheFrontWheel() {
@@ -143,7 +142,7 @@ public class GameTests {
         Assert.Equal(-20, Angle(sprite.transform.rotation.eulerAngles.z), 1);
     }
 
-    // J7; J9: the sign over the road is hidden while it stands between the car and the camera.
+    // The sign over the road is hidden while it stands between the car and the camera.
     [Fact]
     public void Crash_GoesOutsideInSlowMotionAndHidesWhatBlocksTheView() {
         VehicleController car = Drive();
@@ -186,7 +185,7 @@ public class GameTests {
         Assert.Equal(1, Printed("damage: impact"));
     }
 
-    // J8: five barriers at z = step … 5 × step, in lanes -5, 0 and 5, from the prefabs.
+    // Five barriers at z = step … 5 × step, in lanes -5, 0 and 5, from the prefabs.
     [Fact]
     public void Spawner_PlacesFiveBarriersInLanes() {
         Transform[] barriers = Engine.objects.Where(o => o.name.EndsWith("(Clone)")).Select(o => o.transform).ToArray();
@@ -197,7 +196,7 @@ public class GameTests {
 
     AudioClip Clip(string name) => new AudioClip { name = name };
 
-    // J10; a missing or unknown clip warns and plays nothing.
+    // A missing or unknown clip warns and plays nothing.
     [Fact]
     public void Sound_PlaysLoadedClipsByNameAndWarnsOtherwise() {
         LuxAudioPlayer audio = scene.audio;
@@ -252,7 +251,7 @@ public class GameTests {
         Assert.False(engine);
     }
 
-    // J11: the gyro when the device has one, switched off on quit.
+    // Phone control: the gyro when the device has one, switched off on quit.
     [Fact]
     public void PhoneControl_UsesTheGyroWhenThereIsOne() {
         Scene phone = new Scene(gyro: true);
@@ -289,7 +288,7 @@ public class GameTests {
         Assert.True(Input.gyro.enabled);
     }
 
-    // J12; best score: only a higher value replaces the best and is reported.
+    // Best score: only a higher value replaces the best and is reported.
     [Fact]
     public void Currency_PaysIntoTheShopAndKeepsTheBest() {
         game.AddCurrency(120);
